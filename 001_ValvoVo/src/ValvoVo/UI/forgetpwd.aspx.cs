@@ -1,0 +1,75 @@
+using System;
+using System.Web;
+using System.Utility.UI;
+using System.Utility;
+using System.Utility.DBMS;
+using System.Utility.Messaging;
+using System.Utility.Extentions;
+using System.Utility.Emailing;
+using System.Web.Security;
+using System.Web.UI;
+using System.Web.UI.HtmlControls;
+using System.Web.UI.WebControls;
+using System.Web.UI.WebControls.WebParts;
+using ValvoVo.Domain;
+
+namespace ValvoVo.UI
+{
+    public class forgetpwd : System.Web.UI.Page
+    {
+        protected HtmlForm Form1;
+        protected HtmlInputText username;
+        protected Button btnLogin;
+
+        protected void Page_Load(object sender, EventArgs e)
+        {
+            
+        }
+
+        protected void btnLogin_Click(object sender, EventArgs e)
+        {
+            try
+            {
+                ContentLoadeBase mailContentReader = new StandardTemplateContentLoader("ResetEmail");
+
+                var persistorData = new EmailDataContainer(mailContentReader);
+
+                var standardMailer = new StandardTemplateEmailer(persistorData);
+
+                standardMailer.MailContentReplace += new MailContentReplaceEventHandler(reader_MailContentReplace);
+
+                standardMailer.ToMail += new MailEventHandler(chckerToMail);
+
+                standardMailer.Send();
+
+                Logger.LogMessage("email sent to - " + username.Value, LogLevel.Low, LogMessageType.Error);
+            }
+            catch (Exception)
+            {
+                
+            }
+            Response.Redirect("loginpage.aspx", false);
+        }
+
+        void chckerToMail(object sender, MailEventArgs eventArgs)
+        {
+            eventArgs.MyMail.To.Clear();
+            eventArgs.MyMail.To.Add(username.Value);
+        }
+
+        void makerCheckerReplace(object sender, MailContentEventArgs e)
+        {
+            
+        }
+
+        void reader_MailContentReplace(object sender, MailContentEventArgs e)
+        {
+            ActivationLink link = new ActivationLink(username.Value);
+
+            var url = link.GenerateLink();
+
+            e.Content = e.Content.Replace("$$ResetPasswordLink$$", url);
+        }
+        
+    }
+}

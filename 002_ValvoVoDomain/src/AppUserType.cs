@@ -1,0 +1,7 @@
+namespace ValvoVo.Domain
+{
+    public enum AppUserType
+    {
+        Admin = 0,
+    }
+}

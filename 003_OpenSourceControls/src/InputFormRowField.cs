@@ -1,0 +1,69 @@
+using System.Security.Permissions;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+
+namespace OpenSource.Controls
+{
+    /// <summary>
+    /// Rendered table row tied to the InputFormRow it came from, with a row index and data item.
+    /// </summary>
+    public class InputFormRowField : TableRow
+    {
+        
+        private int rowIndex;
+        private InputFormRow baseRow;
+        private int dataSourceIndex;
+        private object dataItem;
+        private InputFormRowType rowState;
+
+        /// <summary>
+        /// Leaves dataSourceIndex at 0.
+        /// </summary>
+        public InputFormRowField(int rowIndex, InputFormRow baseRow)
+        {
+            this.rowIndex = rowIndex;
+            this.baseRow = baseRow;
+        }
+
+        /// <summary>
+        /// Leaves ContainingRow null.
+        /// </summary>
+        public InputFormRowField(int rowIndex, int dataSourceIndex)
+        {
+            this.rowIndex = rowIndex;
+            this.dataSourceIndex = dataSourceIndex;
+        }
+
+        public object DataItem
+        {
+            get
+            {
+                return this.dataItem;
+            }
+            set
+            {
+                this.dataItem = value;
+            }
+        }
+
+        public InputFormRowType RowType
+        {
+            get
+            {
+                return this.rowState;
+            }
+            set
+            {
+                this.rowState = value;
+            }
+        }
+
+        public InputFormRow ContainingRow
+        {
+            get
+            {
+                return this.baseRow;
+            }
+        }
+    }
+}

@@ -1,0 +1,29 @@
+using System.Web.UI.WebControls;
+
+namespace OpenSource.Controls
+{
+	/// <summary>
+	/// Summary description for TableRowStyle.
+	/// </summary>
+	public class TableRowStyle : Style
+	{
+        /// <summary>
+        /// These methods hide the protected Style members as public ones so InputForm can call them
+        /// directly; they only forward to the base class.
+        /// </summary>
+        public void TrackViewState()
+        {
+            base.TrackViewState();
+        }
+
+        public object SaveViewState()
+        {
+            return base.SaveViewState();
+        }
+
+        public void LoadViewState(object p)
+        {
+            base.LoadViewState(p);
+        }
+	}
+}
