@@ -550,7 +550,7 @@ namespace OpenSource.Controls
         /// </summary>
     protected virtual void InitializeRow(InputFormRowField row) {
 
-        InputFormRowType rowType = row.RowType;
+        InputFormRowCellType rowType = row.RowType;
         TableCellCollection cells = row.Cells;
 
         object dataItem = row.DataItem;

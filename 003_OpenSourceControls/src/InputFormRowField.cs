@@ -14,7 +14,7 @@ namespace OpenSource.Controls
         private InputFormRow baseRow;
         private int dataSourceIndex;
         private object dataItem;
-        private InputFormRowType rowState;
+        private InputFormRowCellType rowState;
 
         /// <summary>
         /// Leaves dataSourceIndex at 0.
@@ -46,7 +46,7 @@ namespace OpenSource.Controls
             }
         }
 
-        public InputFormRowType RowType
+        public InputFormRowCellType RowType
         {
             get
             {

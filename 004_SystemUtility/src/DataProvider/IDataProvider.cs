@@ -1,0 +1,9 @@
+using System.Data;
+
+namespace System.DataProvider
+{
+    public interface IDataProvider
+    {
+        DataSet GetDataSet(string procedure, params object[] values);
+    }
+}
