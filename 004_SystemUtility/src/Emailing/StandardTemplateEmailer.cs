@@ -1,3 +1,6 @@
+using System.Configuration;
+using System.IO;
+using System.Net.Configuration;
 using System.Net.Mail;
 
 namespace System.Utility.Emailing
@@ -56,6 +59,16 @@ namespace System.Utility.Emailing
                 mail.IsBodyHtml = true;
                 if (ToMail != null)
                     ToMail(this, new MailEventArgs(mail));
+                // Mono's SmtpClient reads only the network settings: the pickup folder (relative to the
+                // site's root) and the sender are taken from the mail settings here.
+                SmtpSection settings = (SmtpSection)ConfigurationManager.GetSection("system.net/mailSettings/smtp");
+                if (mail.From == null)
+                    mail.From = new MailAddress(settings.From);
+                if (settings.DeliveryMethod == SmtpDeliveryMethod.SpecifiedPickupDirectory)
+                {
+                    client.DeliveryMethod = SmtpDeliveryMethod.SpecifiedPickupDirectory;
+                    client.PickupDirectoryLocation = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, settings.SpecifiedPickupDirectory.PickupDirectoryLocation);
+                }
                 client.Send(mail);
             }
         }
