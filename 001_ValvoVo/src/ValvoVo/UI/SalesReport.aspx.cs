@@ -36,7 +36,7 @@ namespace ValvoVo.UI
         {
             if (!this.IsPostBack)
             {
-                int startyear = 2015;
+                int startyear = DateTime.Now.Year;
                 int endYear = startyear + 1;
                 for (int i = 2000; i < endYear; i++)
                 {
