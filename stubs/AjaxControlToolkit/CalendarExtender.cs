@@ -13,7 +13,7 @@ namespace AjaxControlToolkit
             " document.getElementById(targetId).parentNode.appendChild(input);" +
             " input.onchange = function () { var p = input.value.split('-');" +
             " document.getElementById(targetId).value = format.replace('yyyy', p[0]).replace('MM', p[1]).replace('dd', p[2]);" +
-            " input.parentNode.removeChild(input); };" +
+            " input.remove(); };" +
             " if (input.showPicker) input.showPicker(); else input.focus();" +
             " return false; }";
 
