@@ -14,6 +14,8 @@ public class AccountTests
         string name = site.SignUp();
         Assert.Equal("/Home.aspx", site.Current.Path);
         Assert.Contains("Test " + name, site.Current.Text("lblUser"));
+        foreach (string link in new[] { "Home.aspx", "SalesReport.aspx", "MasterTargetSales.aspx", "FicsalReport.aspx", "Logout.aspx" })
+            Assert.Contains($"href=\"{link}\"", site.Current.Html);
     }
 
     [Fact]
