@@ -72,40 +72,17 @@ public static class ParameterReader
                 decimal value = (decimal)magnitude / (decimal)BigInteger.Pow(10, scale);
                 return positive ? value : -value;
             }
-            case 0x28: // DATE
-            {
-                int length = r.Byte();
-                return length == 0 ? null : DateTime.MinValue.AddDays(Int24(r.Take(3)));
-            }
-            case 0x2A: // DATETIME2
-            {
-                int scale = r.Byte();
-                int length = r.Byte();
-                if (length == 0)
-                    return null;
-                var time = r.Take(length - 3).ToArray();
-                long units = (long)new BigInteger(time, isUnsigned: true);
-                long ticks = units * (long)Math.Pow(10, 7 - scale);
-                return DateTime.MinValue.AddDays(Int24(r.Take(3))).AddTicks(ticks);
-            }
             case 0xA7: // BIGVARCHAR
             case 0xAF: // BIGCHAR
             case 0xE7: // NVARCHAR
             case 0xEF: // NCHAR
-            case 0xA5: // BIGVARBINARY
-            case 0xAD: // BIGBINARY
             {
                 ushort maxLength = r.UShort();
-                if (type != 0xA5 && type != 0xAD)
-                    r.Skip(5); // collation
+                r.Skip(5); // collation
                 byte[] bytes = maxLength == 0xFFFF ? ReadPlp(r) : ReadShort(r);
                 if (bytes == null)
                     return null;
-                if (type == 0xE7 || type == 0xEF)
-                    return Encoding.Unicode.GetString(bytes);
-                if (type == 0xA7 || type == 0xAF)
-                    return Encoding.Latin1.GetString(bytes);
-                return bytes;
+                return type is 0xE7 or 0xEF ? Encoding.Unicode.GetString(bytes) : Encoding.Latin1.GetString(bytes);
             }
             default:
                 throw new NotSupportedException($"TDS parameter type 0x{type:X2}");
@@ -129,15 +106,10 @@ public static class ParameterReader
             case 0x6D:
                 return length == 4 ? BinaryPrimitives.ReadSingleLittleEndian(b) : BinaryPrimitives.ReadDoubleLittleEndian(b);
             default:
-                if (length == 4)
-                    return SqlEpoch.AddDays(BinaryPrimitives.ReadUInt16LittleEndian(b))
-                        .AddMinutes(BinaryPrimitives.ReadUInt16LittleEndian(b.Slice(2)));
                 return SqlEpoch.AddDays(BinaryPrimitives.ReadInt32LittleEndian(b))
                     .AddMilliseconds(Math.Round(BinaryPrimitives.ReadUInt32LittleEndian(b.Slice(4)) * 10 / 3.0));
         }
     }
-
-    private static int Int24(ReadOnlySpan<byte> b) => b[0] | b[1] << 8 | b[2] << 16;
 
     private static byte[] ReadShort(Reader r)
     {
@@ -162,7 +134,7 @@ public static class ResultWriter
     private static readonly DateTime SqlEpoch = new DateTime(1900, 1, 1);
     private static readonly byte[] Collation = { 0x09, 0x04, 0xD0, 0x00, 0x00 };
 
-    private enum Kind { Int, BigInt, Bit, Float, Decimal, DateTime, Text }
+    private enum Kind { Int, BigInt, Float, Decimal, DateTime, Text }
 
     public static void Write(TokenWriter w, DbColumn[] columns, List<object[]> rows)
     {
@@ -177,7 +149,6 @@ public static class ResultWriter
             {
                 case Kind.Int: w.Bytes(new byte[] { 0x26, 4 }); break;
                 case Kind.BigInt: w.Bytes(new byte[] { 0x26, 8 }); break;
-                case Kind.Bit: w.Bytes(new byte[] { 0x68, 1 }); break;
                 case Kind.Float: w.Bytes(new byte[] { 0x6D, 8 }); break;
                 case Kind.Decimal: w.Bytes(new byte[] { 0x6A, 17, 38, (byte)Scale(columns[i]) }); break;
                 case Kind.DateTime: w.Bytes(new byte[] { 0x6F, 8 }); break;
@@ -200,7 +171,6 @@ public static class ResultWriter
     private static Kind KindOf(DbColumn column)
     {
         Type type = column.DataType ?? typeof(string);
-        if (type == typeof(bool)) return Kind.Bit;
         if (type == typeof(long) || type == typeof(ulong) || type == typeof(uint)) return Kind.BigInt;
         if (type == typeof(int) || type == typeof(short) || type == typeof(ushort) || type == typeof(sbyte) || type == typeof(byte)) return Kind.Int;
         if (type == typeof(double) || type == typeof(float)) return Kind.Float;
@@ -220,7 +190,7 @@ public static class ResultWriter
                 w.ULong(ulong.MaxValue);
                 return;
             }
-            byte[] text = Encoding.Unicode.GetBytes(value is byte[] b ? Encoding.UTF8.GetString(b) : Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture));
+            byte[] text = Encoding.Unicode.GetBytes(Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture));
             w.ULong((ulong)text.Length);
             if (text.Length > 0)
             {
@@ -239,7 +209,6 @@ public static class ResultWriter
         {
             case Kind.Int: w.Byte(4); w.Int(Convert.ToInt32(value)); break;
             case Kind.BigInt: w.Byte(8); w.Long(Convert.ToInt64(value)); break;
-            case Kind.Bit: w.Byte(1); w.Byte(Convert.ToBoolean(value) ? (byte)1 : (byte)0); break;
             case Kind.Float: w.Byte(8); w.Double(Convert.ToDouble(value)); break;
             case Kind.Decimal:
             {

@@ -9,7 +9,7 @@ namespace SqlServerStandIn;
 
 public class TdsSession
 {
-    private const byte PreLogin = 0x12, Login7 = 0x10, Rpc = 0x03, Attention = 0x06, Reply = 0x04;
+    private const byte PreLogin = 0x12, Login7 = 0x10, Rpc = 0x03, Reply = 0x04;
     private const int PacketSize = 4096;
     // LCID 1033, case-insensitive: code page 1252 on the client side.
     private static readonly byte[] Collation = { 0x09, 0x04, 0xD0, 0x00, 0x00 };
@@ -40,9 +40,6 @@ public class TdsSession
                     break;
                 case Rpc:
                     await RunProcedureAsync(new Reader(data), w);
-                    break;
-                case Attention:
-                    w.Done(0xFD, 0x0020, 0);
                     break;
                 default:
                     w.Error("Only stored procedure calls are supported.");

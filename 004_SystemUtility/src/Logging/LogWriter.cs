@@ -12,7 +12,7 @@ namespace System.Utility.Logging
 
         public LogWriter(string path)
         {
-            this.path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, path ?? "App_Data/log.txt");
+            this.path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, path);
             Directory.CreateDirectory(Path.GetDirectoryName(this.path));
         }
 
