@@ -118,6 +118,7 @@ public class SalesTests
     public void FiscalPeriodsAreAddedEditedAndDeleted()
     {
         string period = "P" + Guid.NewGuid().ToString("N").Substring(0, 8);
+        Site.Sql("INSERT INTO FiscalReport (FiscalYear, FiscalNumber, StartDate, EndDate, FiscalPeriod) VALUES (2031, 8, '2031-02-01', '2031-02-28', ?)", period + "k");
         var site = new Site();
         site.SignUp();
         var page = site.Get("FicsalReport.aspx");
@@ -136,9 +137,12 @@ public class SalesTests
         Assert.Equal(new[] { "2031", "7", period + "x", "01/01/2031", "01/31/2031" }, page.Rows("grdList")[index + 1][..5]);
 
         string row = Regex.Match(page.Html, $"<tr>(?:(?!</tr>).)*{period}x.*?</tr>", RegexOptions.Singleline).Value;
+        var remaining = page.Rows("grdList").Where(r => !r.Contains(period + "x")).ToList();
         page = site.PostBack(new Page(page.Url, row, null).Link("lnkDelete"));
-        Assert.DoesNotContain(period, page.Html);
-        Assert.Equal(0L, Site.Sql("SELECT COUNT(*) FROM FiscalReport WHERE FiscalPeriod LIKE ?", period + "%"));
+        Assert.Equal("Saved successfully.", page.Alert);
+        Assert.Equal(remaining, page.Rows("grdList"));
+        Assert.Contains(remaining, r => r.Contains(period + "k"));
+        Assert.Equal(0L, Site.Sql("SELECT COUNT(*) FROM FiscalReport WHERE FiscalPeriod = ?", period + "x"));
 
         page = site.Post((page.Name("txtyear"), "2031"), (page.Name("Cancel") + ".x", "1"), (page.Name("Cancel") + ".y", "1"));
         Assert.DoesNotContain("value=\"2031\"", page.Html);

@@ -50,7 +50,7 @@
             </asp:TemplateField>
             <asp:CommandField ShowEditButton="true" />
             <asp:TemplateField>
-                <ItemTemplate><asp:LinkButton ID="lnkDelete" runat="server" CommandName="Delete" CommandArgument='<%# Eval("ID") %>' Text="Delete" /></ItemTemplate>
+                <ItemTemplate><asp:LinkButton ID="lnkDelete" runat="server" CommandName="Delete" CommandArgument='<%# Container.DisplayIndex %>' Text="Delete" /></ItemTemplate>
             </asp:TemplateField>
         </Columns>
     </asp:GridView>

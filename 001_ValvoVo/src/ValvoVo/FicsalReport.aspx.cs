@@ -78,7 +78,7 @@ namespace ValvoVo
             {
                 try
                 {
-                    DBHelper.Add("DeleteFISCALREPORT", e.CommandArgument);
+                    DBHelper.Add("DeleteFISCALREPORT", grdList.DataKeys[Convert.ToInt32(e.CommandArgument)].Value);
                     PageUtility.RegisterClientScriptBlockByMessageId(this, "S00001");
                     PageUtility.Refresh(formtable.Controls);
                 }
@@ -87,7 +87,6 @@ namespace ValvoVo
                     var code = MessageUtility.LogAndGetMessageCode(ex);
                     PageUtility.RegisterClientScriptBlockByMessageId(this, code);
                 }
-                Bind();
             }
         }
         protected void grdList_RowCancelingEdit(object sender, GridViewCancelEditEventArgs e)
