@@ -3,32 +3,33 @@
 using System.Net;
 using System.Net.Sockets;
 
-namespace SqlServerStandIn;
-
-public static class Program
+namespace SqlServerStandIn
 {
-    public static async Task Main(string[] args)
+    public static class Program
     {
-        int port = int.Parse(args[0]);
-        string mariaDb = args[1];
-        var listener = new TcpListener(IPAddress.Loopback, port);
-        listener.Start();
-        Console.WriteLine($"TDS stand-in listening on 127.0.0.1:{port}");
-        while (true)
+        public static async Task Main(string[] args)
         {
-            TcpClient client = await listener.AcceptTcpClientAsync();
-            _ = Task.Run(async () =>
+            int port = int.Parse(args[0]);
+            string mariaDb = args[1];
+            var listener = new TcpListener(IPAddress.Loopback, port);
+            listener.Start();
+            Console.WriteLine($"TDS stand-in listening on 127.0.0.1:{port}");
+            while (true)
             {
-                try
+                TcpClient client = await listener.AcceptTcpClientAsync();
+                _ = Task.Run(async () =>
                 {
-                    using (client)
-                        await new TdsSession(client.GetStream(), mariaDb).RunAsync();
-                }
-                catch (Exception ex)
-                {
-                    Console.Error.WriteLine(ex);
-                }
-            });
+                    try
+                    {
+                        using (client)
+                            await new TdsSession(client.GetStream(), mariaDb).RunAsync();
+                    }
+                    catch (Exception ex)
+                    {
+                        Console.Error.WriteLine(ex);
+                    }
+                });
+            }
         }
     }
 }
