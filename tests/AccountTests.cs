@@ -60,6 +60,10 @@ namespace ValvoVo.Tests
             string mail = Directory.GetFiles(MailFolder, "*.eml").Select(File.ReadAllText).Single(m => m.Contains("To: " + name + "@"));
             string link = Regex.Match(mail, "href=\"(http://127.0.0.1:8080/Activate.aspx\\?requestId=[^\"]+)\"").Groups[1].Value;
             Assert.StartsWith("/UpdatePassword.aspx", site.Get(link).Path);
+            string tooLong = new string('p', 160);
+            var failed = site.Post(("passwordsignup", tooLong), ("passwordsignup_confirm", tooLong), ("btnRegister", "Save password"));
+            Assert.StartsWith("/UpdatePassword.aspx", failed.Path);
+            Assert.Equal("Your request could not be completed. Please check the values and try again.", failed.Alert);
             site.Post(("passwordsignup", "new"), ("passwordsignup_confirm", "new"), ("btnRegister", "Save password"));
 
             site = new Site();
@@ -80,6 +84,10 @@ namespace ValvoVo.Tests
             var unknown = site.Get("Activate.aspx?requestId=none" + name);
             Assert.Equal("This password reset link is not valid.", unknown.Text("lblMessage"));
             Assert.DoesNotContain("id=\"login\"", unknown.Html);
+
+            site.Get("UpdatePassword.aspx?UId=none" + name);
+            var withoutReset = site.Post(("passwordsignup", "p"), ("passwordsignup_confirm", "p"), ("btnRegister", "Save password"));
+            Assert.Equal("This password reset link is not valid.", withoutReset.Alert);
         }
     }
 }

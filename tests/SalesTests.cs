@@ -92,7 +92,7 @@ namespace ValvoVo.Tests
         {
             int store = Site.NewStore();
             int without = Site.NewStore();
-            Site.Sql("INSERT INTO SPPercent (FromDate, ToDate, BPPercent, Category, Store_Code) VALUES ('2025-01-15', '2025-03-31', 0.05, 'ALL', ?)", store);
+            Site.Sql("INSERT INTO SPPercent (FromDate, ToDate, BPPercent, Category, Store_Code) VALUES ('2025-01-15', '2025-03-31', 0.05, 'ALL', ?), ('2025-07-01', '2025-08-31', 0.05, 'ALL', ?)", store, store);
             var site = new Site();
             site.SignUp();
             var page = site.Get("MasterTargetSales.aspx");
@@ -103,12 +103,19 @@ namespace ValvoVo.Tests
             page = site.Post((page.Name("btnEdit") + ".x", "1"), (page.Name("btnEdit") + ".y", "1"));
             var boxes = Regex.Matches(page.Html, "name=\"([^\"]*\\$txtgvTarSales)\"").Select(m => m.Groups[1].Value).ToArray();
             Assert.DoesNotContain("readonly", page.Html);
+            page = site.Post((boxes[0], "1000"), (boxes[1], ""), (page.Name("btnUpdate") + ".x", "1"), (page.Name("btnUpdate") + ".y", "1"));
+            Assert.Equal("Your request could not be completed. Please check the values and try again.", page.Alert);
+            Assert.Equal(0L, Site.Sql("SELECT COUNT(*) FROM TargetSales WHERE Store_Code = ?", store));
             page = site.Post((boxes[0], "1000"), (boxes[1], "2000"), (boxes[2], "3000"), (page.Name("btnUpdate") + ".x", "1"), (page.Name("btnUpdate") + ".y", "1"));
             var rows = page.Rows("gvTargetSales");
             Assert.Equal(new[] { "2025", "3", "", "150.00" }, rows[3]);
             Assert.Equal(new[] { "Total", "", "6,000.00", "300.00" }, rows[4]);
             Assert.Equal(2000m, Site.Sql("SELECT TargetSales FROM TargetSales WHERE Store_Code = ? AND StartDate = '2025-02-01' AND EndDate = '2025-02-28'", store));
             Assert.Equal(1000m, Site.Sql("SELECT TargetSales FROM TargetSales WHERE Store_Code = ? AND StartDate = '2025-01-15'", store));
+
+            string secondTerm = Regex.Match(page.Html, "<option value=\"([^\"]*)\">07/01/2025-08/31/2025<").Groups[1].Value;
+            page = site.PostBack(page.Name("ddlTerms"), "", (page.Name("ddlTerms"), secondTerm));
+            Assert.Equal(new[] { "2025", "7" }, page.Rows("gvTargetSales")[1][..2]);
 
             page = site.PostBack(page.Name("DDStore"), "", (page.Name("DDStore"), without.ToString()));
             Assert.Equal("Please select valid term", page.Rows("gvTargetSales")[1][0]);

@@ -130,9 +130,11 @@ BEGIN
     DELETE FROM SPPercent WHERE ID = p_id;
 END //
 
+-- BPPercent is the rate, a comma and the term's ID, so that terms with the same rate stay apart in the
+-- page's list; the page reads the rate before the comma.
 CREATE PROCEDURE SP_BPPvalues1(IN p_store VARCHAR(20))
 BEGIN
-    SELECT CONCAT(ShowDate(FromDate), '-', ShowDate(ToDate)) AS term, BPPercent
+    SELECT CONCAT(ShowDate(FromDate), '-', ShowDate(ToDate)) AS term, CONCAT(BPPercent, ',', ID) AS BPPercent
     FROM SPPercent WHERE Store_Code = p_store ORDER BY FromDate, ID;
 END //
 

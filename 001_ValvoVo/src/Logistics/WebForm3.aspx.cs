@@ -194,17 +194,17 @@ namespace Logistics
 
             if (ds.Tables[0].Rows.Count >= 1 && ds.Tables[0].Rows[0] != null)
             {
-                total += (ds.Tables[0].Rows[0][1]) == null ? 0 : Convert.ToDecimal(ds.Tables[0].Rows[0][1]);
+                total += (ds.Tables[0].Rows[0][1]) == DBNull.Value ? 0 : Convert.ToDecimal(ds.Tables[0].Rows[0][1]);
             }
 
             if (ds.Tables[0].Rows.Count > 1 && ds.Tables[0].Rows[1] != null)
             {
-                total += (ds.Tables[0].Rows[1][1]) == null ? 0 : Convert.ToDecimal(ds.Tables[0].Rows[1][1]);
+                total += (ds.Tables[0].Rows[1][1]) == DBNull.Value ? 0 : Convert.ToDecimal(ds.Tables[0].Rows[1][1]);
             }
 
             if (ds.Tables[0].Rows.Count > 2 && ds.Tables[0].Rows[2] != null)
             {
-                total += (ds.Tables[0].Rows[2][1]) == null ? 0 : Convert.ToDecimal(ds.Tables[0].Rows[2][1]);
+                total += (ds.Tables[0].Rows[2][1]) == DBNull.Value ? 0 : Convert.ToDecimal(ds.Tables[0].Rows[2][1]);
             }
             dr[1] = total;
         }
@@ -262,7 +262,7 @@ namespace Logistics
                     int.TryParse((this.ddl1.SelectedValue).Split(',')[0].ToString().ToString(), out store);
                     cmd.Parameters.Add("@StartDate", SqlDbType.DateTime).Value = startDate;
                     cmd.Parameters.Add("@EndDate", SqlDbType.DateTime).Value = endDate;
-                    cmd.Parameters.Add("@Store_Code", SqlDbType.VarChar).Value = ddl1.SelectedValue;
+                    cmd.Parameters.Add("@Store_Code", SqlDbType.VarChar).Value = store;
                     cmd.Parameters.Add("@Retail_Cat1", SqlDbType.VarChar).Value = "APP";
                     SqlDataAdapter ds8 = new SqlDataAdapter(cmd);
                     ds8.Fill(ds2);
@@ -346,7 +346,7 @@ namespace Logistics
             cmd.CommandType = CommandType.StoredProcedure;
             DataSet ds = new DataSet();
             int store;
-            int.TryParse(ddl1.SelectedValue.ToString(), out store);
+            int.TryParse(ddl1.SelectedValue.Split(',')[0], out store);
             cmd.Parameters.Add("@arg_store_code", SqlDbType.Int).Value = store;
             cmd.Parameters.Add("@arg_trans_date", SqlDbType.DateTime).Value = e.Day.Date;
             cmd.Parameters.Add("@arg_cat_type", SqlDbType.VarChar).Value = ddl2.SelectedValue; ;

@@ -27,7 +27,7 @@ namespace ValvoVo
         protected void Page_Load(object sender, EventArgs e)
         {
             login.Visible = true;
-            var requestId = Request.QueryString["requestId"].ToString().Replace("+","").Replace("==","");
+            var requestId = (Request.QueryString["requestId"] ?? "").Replace("+","").Replace("==","");
 
             var result = DBHelper.GetDataTable("GetResetLink", requestId);
 

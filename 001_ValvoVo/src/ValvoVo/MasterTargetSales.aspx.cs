@@ -45,7 +45,7 @@ namespace ValvoVo
                     ddlTerms.DataValueField = "BPPercent";
                     ddlTerms.DataBind();
                 }
-                if (ds.Tables[0].Rows.Count > 0)
+                if (ds.Tables.Count > 0 && ds.Tables[0].Rows.Count > 0)
                 {
                     string[] terms = ds.Tables[0].Rows[0]["term"].ToString().Split('-');
                     string stDate = terms[0].ToString();
@@ -114,7 +114,7 @@ namespace ValvoVo
                     for (int j = sm; j <= em; j++)
                     {
                         DataRow dr = dt.NewRow();
-                        buildRow(sy, j, tblindex, stDate, endDate, dr, dt);
+                        buildRow(sy, j, ref tblindex, stDate, endDate, dr, dt);
                     }
                     break;
                 }
@@ -123,7 +123,7 @@ namespace ValvoVo
                     for (int j = sm; j <= 12; j++)
                     {
                         DataRow dr = dt.NewRow();
-                        buildRow(sy, j, tblindex, stDate, endDate, dr, dt);
+                        buildRow(sy, j, ref tblindex, stDate, endDate, dr, dt);
                     }
                     sm = 1;
                     sy = sy + 1;
@@ -133,11 +133,11 @@ namespace ValvoVo
             gvTargetSales.DataBind();
         }
 
-        private void buildRow(int sy, int i, int tblindex, string stDate, string endDate, DataRow dr, DataTable dt)
+        private void buildRow(int sy, int i, ref int tblindex, string stDate, string endDate, DataRow dr, DataTable dt)
         {
             DateTime startDate = getStartDate(sy, i, stDate);
             DateTime eDate = getEndDate(sy, i, endDate);
-            DataSet ds = DBHelper.GetDataTable("GetUserTargetSales", DDStore.SelectedValue.ToString(), startDate, eDate);
+            DataSet ds = DBHelper.GetDataTable("GetUserTargetSales", DDStore.SelectedValue.Split(',')[0], startDate, eDate);
             if (ds.Tables[0].Rows.Count > 0)
             {
                 dr["ID"] = tblindex;
@@ -212,6 +212,15 @@ namespace ValvoVo
 
         protected void Update_TargetSales(object sender, EventArgs e)
         {
+            foreach (GridViewRow row in gvTargetSales.Rows)
+            {
+                decimal value;
+                if (!decimal.TryParse(((TextBox)row.FindControl("txtgvTarSales")).Text, out value))
+                {
+                    System.Utility.UI.PageUtility.RegisterClientScriptBlockByMessageId(this, "GE0002");
+                    return;
+                }
+            }
             btnUpdate.Visible = false;
             btnCancel.Visible = false;
             btnEdit.Visible = true;
@@ -228,7 +237,7 @@ namespace ValvoVo
                 Label lblmonth = (Label)gvTargetSales.Rows[i].FindControl("lblgvMonth");
                 DateTime startDate = getStartDate(int.Parse(lblyear.Text), int.Parse(lblmonth.Text), stDate);
                 DateTime eDate = getEndDate(int.Parse(lblyear.Text), int.Parse(lblmonth.Text), endDate);
-                DBHelper.Add("AddUserTargetSales", tSales, rent, startDate, eDate, ddlTerms.SelectedValue, DDStore.SelectedValue);
+                DBHelper.Add("AddUserTargetSales", tSales, rent, startDate, eDate, ddlTerms.SelectedValue.Split(',')[0], DDStore.SelectedValue.Split(',')[0]);
                 txtgvTargetSales.ReadOnly = true;
                 txtgvTargetSales.CssClass = "text-right";
             }
@@ -240,7 +249,7 @@ namespace ValvoVo
         private decimal getRent(decimal tSales)
         {
             decimal rent = 0;
-            rent = tSales * Convert.ToDecimal(ddlTerms.SelectedValue);
+            rent = tSales * Convert.ToDecimal(ddlTerms.SelectedValue.Split(',')[0]);
             return rent;
         }
 

@@ -8,6 +8,8 @@ using System.Web.UI.WebControls;
 using System.Utility.DBMS;
 using ValvoVo.Domain;
 using System.Utility.UI;
+using System.Utility.Messaging;
+using System.Threading;
 
 namespace ValvoVo
 {
@@ -48,7 +50,7 @@ namespace ValvoVo
 
         }
 
-        private void updatePasswordRequest(long userid, string password)
+        private bool updatePasswordRequest(long userid, string password)
         {
             try
             {
@@ -79,16 +81,28 @@ namespace ValvoVo
                     }
                 }
             }
-            catch (Exception)
+            catch (ThreadAbortException)
             {
-                Response.Redirect("Home.aspx", false);
-
+                throw; // the redirect has ended the response
             }
+            catch (Exception exp)
+            {
+                string sMsgCode = MessageUtility.LogAndGetMessageCode(exp);
+                PageUtility.RegisterClientScriptBlockByMessageId(this, sMsgCode);
+                return false;
+            }
+            return true;
         }
 
         protected void btnRegister_Click(object sender, EventArgs e)
         {
             Logger.LogMessage("Before updating the password ", LogLevel.Major, LogMessageType.Debug);
+
+            if (!ValidateRequest())
+            {
+                PageUtility.RegisterClientScriptBlockByMessageId(this, "UI1002");
+                return;
+            }
 
             // name/value pair
             string encryptedId = Request.QueryString["UID"];
@@ -97,7 +111,8 @@ namespace ValvoVo
             Logger.LogMessage("Encrypt id -  " + encryptedId, LogLevel.Major, LogMessageType.Debug);
 
             Logger.LogMessage("Updating password in database", LogLevel.Major, LogMessageType.Debug);
-            updatePasswordRequest(userId, DataSecurity.Encrypt(passwordsignup.Value.Trim(), true));
+            if (!updatePasswordRequest(userId, DataSecurity.Encrypt(passwordsignup.Value.Trim(), true)))
+                return;
             Logger.LogMessage("Password Changed Successfully and redirecting to the login page", LogLevel.Major, LogMessageType.Debug);
 
             Response.Redirect("Loginpage.aspx", false);

@@ -44,9 +44,11 @@ namespace ValvoVo.UI
 
                 Logger.LogMessage("email sent to - " + username.Value, LogLevel.Low, LogMessageType.Error);
             }
-            catch (Exception)
+            catch (Exception exp)
             {
-                
+                string sMsgCode = MessageUtility.LogAndGetMessageCode(exp);
+                PageUtility.RegisterClientScriptBlockByMessageId(this, sMsgCode);
+                return;
             }
             Response.Redirect("loginpage.aspx", false);
         }

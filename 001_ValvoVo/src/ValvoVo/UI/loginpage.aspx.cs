@@ -57,7 +57,7 @@ namespace ValvoVo.UI
                     if (objAppUser.Type == AppUserType.Admin)//if its admin
                         redirectUrl = "Home.aspx";
 
-                    Response.Redirect(redirectUrl);
+                    Response.Redirect(redirectUrl, false);
 
                 }
 
@@ -66,7 +66,7 @@ namespace ValvoVo.UI
             {
                 errorMsg.Text = ex.Message;
                 string message = MessageUtility.LogAndGetMessageCode(ex);
-                PageUtility.RegisterClientScriptBlockByMessageId(this, "GE0001");
+                PageUtility.RegisterClientScriptBlockByMessageId(this, message);
             }
         }
     }
