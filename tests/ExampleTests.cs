@@ -1,3 +1,4 @@
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace ValvoVo.Tests
@@ -14,10 +15,13 @@ namespace ValvoVo.Tests
             Assert.Contains("<a>A link</a>", page.Html);
             Assert.Contains("<option value=\"Pears\">Pears</option>", page.Html);
             Assert.Equal("", page.Text("lblEvents"));
+            int rows = Regex.Matches(page.Html, "<tr>").Count;
 
             string list = page.Name("ddlPick");
             page = site.PostBack(list, "", (list, "Pears"));
-            Assert.Equal("CellCommand raised. RowChanged raised.", page.Text("lblEvents"));
+            // The bound item's row comes first, then the two declared rows.
+            Assert.Equal("CellCommand raised on row 2, cell 0. RowChanged raised to row 2.", page.Text("lblEvents"));
+            Assert.Equal(rows, Regex.Matches(page.Html, "<tr>").Count);
             Assert.Equal("Pears", page.Selected("ddlPick"));
         }
     }

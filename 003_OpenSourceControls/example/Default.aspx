@@ -12,12 +12,12 @@
 
     protected void Form1_CellCommand(object sender, OpenSource.Controls.InputFormCellCommandEventArgs e)
     {
-        lblEvents.Text += "CellCommand raised. ";
+        lblEvents.Text += "CellCommand raised on row " + e.NewSelectedRowIndex + ", cell " + e.NewSelectedCellIndex + ". ";
     }
 
     protected void Form1_RowChanged(object sender, OpenSource.Controls.InputFormRowChangedEventArgs e)
     {
-        lblEvents.Text += "RowChanged raised.";
+        lblEvents.Text += "RowChanged raised to row " + e.NewSelectedIndex + ".";
     }
 </script>
 <!DOCTYPE html>
@@ -26,7 +26,7 @@
 <body>
     <form id="PageForm" runat="server">
         <h1>InputForm</h1>
-        <os:InputForm ID="Form1" runat="server" OnCellCommand="Form1_CellCommand" OnRowChanged="Form1_RowChanged">
+        <os:InputForm ID="Form1" runat="server" AutoGenerateRows="false" OnCellCommand="Form1_CellCommand" OnRowChanged="Form1_RowChanged">
             <Rows>
                 <os:InformationRow>
                     <Cells>

@@ -282,11 +282,10 @@ namespace OpenSource.Controls
             {
                 object[] state = (object[])savedState;
 
-                // Slot 3, the row collection state, is saved but not read back here, so row
-                // declarations come from markup on every request.
                 base.LoadViewState(state[0]);
                 if (state[1] != null) TableRowStyle.LoadViewState(state[1]);
                 if (state[2] != null) AlternateTableRowStyle.LoadViewState(state[2]);
+                if (state[3] != null) ((IStateManager)Rows).LoadViewState(state[3]);
             }
         }
 
@@ -477,25 +476,25 @@ namespace OpenSource.Controls
             Controls.Clear();
             return 0;
         }
+        int itemCount = 0;
             for(; enumerator.MoveNext() ; ){
 
                 object row = enumerator.Current;
-                // One row per data item; every bound row gets row index 1 and data source index 1.
-                _rowsArray.Add(CreateRow(1, 1, true, row, rows));
-
+                // One row per data item, with the item's index as row index and data source index.
+                _rowsArray.Add(CreateRow(itemCount, itemCount, true, row, rows));
+                itemCount++;
             }
 
-            // Declared rows are added after the data rows only while AutoGenerateRows is true, and
-            // only when the Rows collection has been read.
-            if (AutoGenerateRows && _rowCollection != null) {
+            // Declared rows are added after the data rows, when the Rows collection has been read.
+            if (_rowCollection != null) {
                 foreach (InputFormRow row in _rowCollection)
                     _rowsArray.Add(CreateRow(1, row, rows));
                 }
 
 
 
-        // Always reports 0 items, whatever the number of rows created.
-        return 0;
+        // The number of data rows, which a postback creates again from view state.
+        return itemCount;
 
     }
 
@@ -618,14 +617,16 @@ namespace OpenSource.Controls
     protected override bool OnBubbleEvent(object source, EventArgs args) {
         bool handled = false;
 
-        // Any bubbled command is handled here; the row and cell indexes passed to handlers are
-        // always 1.
+        // Any bubbled command is handled here; it comes from a cell, and handlers get the cell's
+        // row index in the table and its index in the row.
         if (args is CommandEventArgs) {
-            int commandRowIndex = 1;
-            int commandCellIndex = 1;
+            TableCell commandCell = (TableCell)source;
+            TableRow commandRow = (TableRow)commandCell.Parent;
+            int commandRowIndex = ((Table)commandRow.Parent).Rows.GetRowIndex(commandRow);
+            int commandCellIndex = commandRow.Cells.GetCellIndex(commandCell);
 
             CommandEventArgs ce = (CommandEventArgs)args;
-            InputFormCellCommandEventArgs e = new InputFormCellCommandEventArgs(commandRowIndex, commandCellIndex);
+            InputFormCellCommandEventArgs e = new InputFormCellCommandEventArgs(commandCellIndex, commandRowIndex);
 
             OnCellCommand(e);
             handled = true;

@@ -202,6 +202,8 @@ namespace OpenSource.Controls
             newField.CellStyle.CopyFrom(CellStyle);
             newField.InsertVisible = InsertVisible;
             newField.Visible = Visible;
+            newField.ColSpan = ColSpan;
+            newField.RowSpan = RowSpan;
         }
 
         public virtual void ExtractValuesFromCell(IOrderedDictionary dictionary, DataControlFieldCell cell, DataControlRowState rowState, bool includeReadOnly) {
@@ -239,12 +241,13 @@ namespace OpenSource.Controls
 
         protected virtual void LoadViewState(object savedState) {
             if (savedState != null) {
-                // State is an array of view state then cell style. The cell style slot is not
-                // reloaded here, so it comes only from markup.
+                // State is an array of view state then cell style.
                 object[]  myState = (object[])savedState;
 
                 if (myState[0] != null)
                     ((IStateManager)ViewState).LoadViewState(myState[0]);
+                if (myState[1] != null)
+                    ((IStateManager)CellStyle).LoadViewState(myState[1]);
             }
         }
 

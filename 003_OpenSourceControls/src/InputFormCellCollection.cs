@@ -14,7 +14,7 @@ namespace OpenSource.Controls
     public class InputFormCellCollection : StateManagedCollection
     {
         /// <summary>
-        /// Order matters: CreateKnownType is meant to map index 0 and 1 back to these types when
+        /// Order matters: CreateKnownType maps index 0 and 1 back to these types when
         /// view state is restored.
         /// </summary>
         private static readonly Type[] knownTypes = new Type[2] { typeof(InformationCell), typeof(TemplateCell) };
@@ -63,15 +63,14 @@ namespace OpenSource.Controls
             ((ICollection)this).CopyTo(array, index);
         }
 
-        /// <summary>
-        /// Only index 0 is handled, so restoring an item saved as type index 1 throws here.
-        /// </summary>
         protected override object CreateKnownType(int index)
         {
             switch (index)
             {
                 case 0:
-                    return new InformationRow();
+                    return new InformationCell();
+                case 1:
+                    return new TemplateCell();
                 default:
                     throw new ArgumentOutOfRangeException(CustomString.GetString("SR.InputFormCellCollection_InvalidTypeIndex"));
             }
@@ -90,6 +89,12 @@ namespace OpenSource.Controls
         public void Insert(int index, InputFormCell field)
         {
             ((IList)this).Insert(index, field);
+        }
+
+        protected override void OnClear()
+        {
+            foreach (InputFormCell cell in this)
+                cell.FieldChanged -= new EventHandler(this.OnFieldChanged);
         }
 
         protected override void OnClearComplete()
