@@ -132,9 +132,7 @@ namespace OpenSource.Controls
         public override void InitializeCell(InputFormCellField cell)
         {
             base.InitializeCell(cell);
-            IPostBackContainer postBackContainer = Control as IPostBackContainer;
-
-            WebControl buttonControl = null;
+            WebControl cellControl = null;
             // Each case creates a fresh control per call, so controls are never shared between
             // cells.
             switch (InformationType)
@@ -142,28 +140,28 @@ namespace OpenSource.Controls
                 case InformationType.Input:
                     TextBox txtBox = new TextBox();
                     txtBox.Text = Text;
-                    buttonControl = txtBox;
+                    cellControl = txtBox;
                     break;
                 case InformationType.OutPut:
                     Label lb = new Label();
                     lb.Text = Text;
-                    buttonControl = lb;
+                    cellControl = lb;
                     break;
                 case InformationType.Link:
                     HyperLink hyLink = new HyperLink();
                     hyLink.Text = Text;
-                    buttonControl = hyLink;
+                    cellControl = hyLink;
                     break;
             }
 
             // An InformationType outside the three cases would add a null control here.
-            cell.Controls.Add(buttonControl);
+            cell.Controls.Add(cellControl);
         }
 
         private void OnDataBindField(object sender, EventArgs e)
         {
-            Control countryLabelControl = (Control)sender;
-            Control container = countryLabelControl.NamingContainer;
+            Control boundControl = (Control)sender;
+            Control container = boundControl.NamingContainer;
             object dataValue = DataBinder.GetDataItem(container);
             // The descriptor lookup happens once, on the first binding with a non-null data item,
             // and is reused after that.
@@ -178,7 +176,7 @@ namespace OpenSource.Controls
         {
             return;
         }
-        #region Consturctor
+        #region Constructor
         public InformationCell(){}
         #endregion
     }

@@ -14,7 +14,7 @@ using System.Text;
 namespace OpenSource.Controls
 {
 	/// <summary>
-	/// Summary description for InputForms.
+	/// A form of declared rows of cells, and of a row for each item of its data source.
 	/// </summary>
 	[
 	DefaultProperty("Text"),
@@ -436,7 +436,7 @@ namespace OpenSource.Controls
     }
 
     /// <summary>
-    /// Createa   a chile for our input form.
+    /// Creates the child controls of the form.
     /// </summary>
     protected override int CreateChildControls(IEnumerable dataSource, bool dataBinding)
     {
@@ -612,7 +612,7 @@ namespace OpenSource.Controls
 
     // Handle Events.
         /// <summary>
-        /// If we get hear were doing it for a button?
+        /// Handles the commands that the cells bubble up.
         /// </summary>
     protected override bool OnBubbleEvent(object source, EventArgs args) {
         bool handled = false;
@@ -642,7 +642,7 @@ namespace OpenSource.Controls
     }
 
     /// <summary>
-    /// If we get hear were doing it for a Dropdown List.
+    /// Postback options for the buttons in the form.
     /// </summary>
     /// <param name="buttonControl"></param>
     /// <returns></returns>

@@ -45,7 +45,7 @@ namespace OpenSource.Controls
             [TargetedPatchingOptOut("Performance critical to inline this type of method across NGen image boundaries")]
             get
             {
-                return _dataItem; ;
+                return _dataItem;
             }
             [TargetedPatchingOptOut("Performance critical to inline this type of method across NGen image boundaries")]
             set

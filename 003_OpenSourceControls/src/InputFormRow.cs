@@ -44,9 +44,9 @@ namespace OpenSource.Controls
             }
             set
             {
-                if (object.Equals((object)value, this.ViewState["AccessibleHeaderText"]))
+                if (object.Equals(value, this.ViewState["AccessibleHeaderText"]))
                     return;
-                this.ViewState["AccessibleHeaderText"] = (object)value;
+                this.ViewState["AccessibleHeaderText"] = value;
                 this.OnFieldChanged();
             }
         }
@@ -146,9 +146,9 @@ namespace OpenSource.Controls
             }
             set
             {
-                if (object.Equals((object)value, this.ViewState["FooterText"]))
+                if (object.Equals(value, this.ViewState["FooterText"]))
                     return;
-                this.ViewState["FooterText"] = (object)value;
+                this.ViewState["FooterText"] = value;
                 this.OnFieldChanged();
             }
         }
@@ -168,9 +168,9 @@ namespace OpenSource.Controls
             }
             set
             {
-                if (object.Equals((object)value, this.ViewState["HeaderImageUrl"]))
+                if (object.Equals(value, this.ViewState["HeaderImageUrl"]))
                     return;
-                this.ViewState["HeaderImageUrl"] = (object)value;
+                this.ViewState["HeaderImageUrl"] = value;
                 this.OnFieldChanged();
             }
         }
@@ -217,9 +217,9 @@ namespace OpenSource.Controls
             }
             set
             {
-                if (object.Equals((object)value, this.ViewState["HeaderText"]))
+                if (object.Equals(value, this.ViewState["HeaderText"]))
                     return;
-                this.ViewState["HeaderText"] = (object)value;
+                this.ViewState["HeaderText"] = value;
                 this.OnFieldChanged();
             }
         }
@@ -243,7 +243,7 @@ namespace OpenSource.Controls
                 object obj = this.ViewState["InsertVisible"];
                 if (obj != null && value == (bool)obj)
                     return;
-                this.ViewState["InsertVisible"] = (object)value;
+                this.ViewState["InsertVisible"] = value;
                 this.OnFieldChanged();
             }
         }
@@ -292,7 +292,7 @@ namespace OpenSource.Controls
                 object obj = this.ViewState["ShowHeader"];
                 if (obj != null && (bool)obj == value)
                     return;
-                this.ViewState["ShowHeader"] = (object)value;
+                this.ViewState["ShowHeader"] = value;
                 this.OnFieldChanged();
             }
         }
@@ -311,9 +311,9 @@ namespace OpenSource.Controls
             }
             set
             {
-                if (object.Equals((object)value, this.ViewState["SortExpression"]))
+                if (object.Equals(value, this.ViewState["SortExpression"]))
                     return;
-                this.ViewState["SortExpression"] = (object)value;
+                this.ViewState["SortExpression"] = value;
                 this.OnFieldChanged();
             }
         }
@@ -343,7 +343,7 @@ namespace OpenSource.Controls
                 object obj = this.ViewState["Visible"];
                 if (obj != null && value == (bool)obj)
                     return;
-                this.ViewState["Visible"] = (object)value;
+                this.ViewState["Visible"] = value;
                 this.OnFieldChanged();
             }
         }
@@ -436,10 +436,10 @@ namespace OpenSource.Controls
             newField.AccessibleHeaderText = this.AccessibleHeaderText;
             // Reading these style properties on either side creates the style if it did not yet
             // exist.
-            newField.ControlStyle.CopyFrom((Style)this.ControlStyle);
-            ((Style)newField.FooterStyle).CopyFrom((Style)this.FooterStyle);
-            ((Style)newField.HeaderStyle).CopyFrom((Style)this.HeaderStyle);
-            ((Style)newField.ItemStyle).CopyFrom((Style)this.ItemStyle);
+            newField.ControlStyle.CopyFrom(this.ControlStyle);
+            newField.FooterStyle.CopyFrom(this.FooterStyle);
+            newField.HeaderStyle.CopyFrom(this.HeaderStyle);
+            newField.ItemStyle.CopyFrom(this.ItemStyle);
             newField.FooterText = this.FooterText;
             newField.HeaderImageUrl = this.HeaderImageUrl;
             newField.HeaderText = this.HeaderText;
@@ -484,24 +484,24 @@ namespace OpenSource.Controls
             if (savedState == null)
                 return;
             // Throws InvalidCastException if the saved state is not an object array.
-            object[] objArray = (object[])savedState;
-            if (objArray[0] != null)
-                ((IStateManager)this.ViewState).LoadViewState(objArray[0]);
-            if (objArray[1] != null)
-                ((IStateManager)this.ItemStyle).LoadViewState(objArray[1]);
-            if (objArray[2] != null)
-                ((IStateManager)this.HeaderStyle).LoadViewState(objArray[2]);
-            if (objArray[3] != null)
-                ((IStateManager)this.FooterStyle).LoadViewState(objArray[3]);
-            if (objArray.Length > 4 && objArray[4] != null)
-                ((IStateManager)this.ControlStyle).LoadViewState(objArray[4]);
+            object[] state = (object[])savedState;
+            if (state[0] != null)
+                ((IStateManager)this.ViewState).LoadViewState(state[0]);
+            if (state[1] != null)
+                ((IStateManager)this.ItemStyle).LoadViewState(state[1]);
+            if (state[2] != null)
+                ((IStateManager)this.HeaderStyle).LoadViewState(state[2]);
+            if (state[3] != null)
+                ((IStateManager)this.FooterStyle).LoadViewState(state[3]);
+            if (state.Length > 4 && state[4] != null)
+                ((IStateManager)this.ControlStyle).LoadViewState(state[4]);
         }
 
         protected virtual void OnFieldChanged()
         {
             if (this.FieldChanged == null)
                 return;
-            this.FieldChanged((object)this, EventArgs.Empty);
+            this.FieldChanged(this, EventArgs.Empty);
         }
 
         /// <summary>
@@ -510,14 +510,14 @@ namespace OpenSource.Controls
         /// </summary>
         protected virtual object SaveViewState()
         {
-            object obj1 = ((IStateManager)this.ViewState).SaveViewState();
-            object obj2 = this._itemStyle != null ? ((IStateManager)this._itemStyle).SaveViewState() : (object)null;
-            object obj3 = this._headerStyle != null ? ((IStateManager)this._headerStyle).SaveViewState() : (object)null;
-            object obj4 = this._footerStyle != null ? ((IStateManager)this._footerStyle).SaveViewState() : (object)null;
-            object obj5 = this._controlStyle != null ? ((IStateManager)this._controlStyle).SaveViewState() : (object)null;
-            if (obj1 == null && obj2 == null && (obj3 == null && obj4 == null) && obj5 == null)
-                return (object)null;
-            return (object)new object[5] { obj1, obj2, obj3, obj4, obj5 };
+            object state = ((IStateManager)this.ViewState).SaveViewState();
+            object itemStyleState = this._itemStyle != null ? ((IStateManager)this._itemStyle).SaveViewState() : null;
+            object headerStyleState = this._headerStyle != null ? ((IStateManager)this._headerStyle).SaveViewState() : null;
+            object footerStyleState = this._footerStyle != null ? ((IStateManager)this._footerStyle).SaveViewState() : null;
+            object controlStyleState = this._controlStyle != null ? ((IStateManager)this._controlStyle).SaveViewState() : null;
+            if (state == null && itemStyleState == null && (headerStyleState == null && footerStyleState == null) && controlStyleState == null)
+                return null;
+            return new object[5] { state, itemStyleState, headerStyleState, footerStyleState, controlStyleState };
         }
 
         /// <summary>

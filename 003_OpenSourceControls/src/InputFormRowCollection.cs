@@ -47,7 +47,7 @@ namespace OpenSource.Controls
 
         public void Add(InputFormRow field)
         {
-            ((IList)this).Add((object)field);
+            ((IList)this).Add(field);
         }
 
         /// <summary>
@@ -71,12 +71,12 @@ namespace OpenSource.Controls
 
         public bool Contains(InputFormRow field)
         {
-            return ((IList)this).Contains((object)field);
+            return ((IList)this).Contains(field);
         }
 
         public void CopyTo(InputFormRow[] array, int index)
         {
-            ((ICollection)this).CopyTo((Array)array, index);
+            ((ICollection)this).CopyTo(array, index);
         }
 
         protected override object CreateKnownType(int index)
@@ -84,9 +84,9 @@ namespace OpenSource.Controls
             switch (index)
             {
                 case 0:
-                    return (object)new InformationRow();
+                    return new InformationRow();
                 case 1:
-                    return (object)new TemplateRow();
+                    return new TemplateRow();
                 default:
                     // Only indexes 0 and 1 match the entries of knownTypes.
                     throw new ArgumentOutOfRangeException(CustomString.GetString("InputFormRowCollection_InvalidTypeIndex"));
@@ -100,12 +100,12 @@ namespace OpenSource.Controls
 
         public int IndexOf(InputFormRow field)
         {
-            return ((IList)this).IndexOf((object)field);
+            return ((IList)this).IndexOf(field);
         }
 
         public void Insert(int index, InputFormRow field)
         {
-            ((IList)this).Insert(index, (object)field);
+            ((IList)this).Insert(index, field);
         }
 
         [TargetedPatchingOptOut("Performance critical to inline this type of method across NGen image boundaries")]
@@ -118,7 +118,7 @@ namespace OpenSource.Controls
         {
             if (this.FieldsChanged == null)
                 return;
-            this.FieldsChanged((object)this, EventArgs.Empty);
+            this.FieldsChanged(this, EventArgs.Empty);
         }
 
         /// <summary>
@@ -159,7 +159,7 @@ namespace OpenSource.Controls
 
         public void Remove(InputFormRow field)
         {
-            ((IList)this).Remove((object)field);
+            ((IList)this).Remove(field);
         }
 
         /// <summary>

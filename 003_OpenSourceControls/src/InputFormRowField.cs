@@ -14,7 +14,7 @@ namespace OpenSource.Controls
         private InputFormRow baseRow;
         private int dataSourceIndex;
         private object dataItem;
-        private InputFormRowCellType rowState;
+        private InputFormRowCellType rowType;
 
         /// <summary>
         /// Leaves dataSourceIndex at 0.
@@ -50,11 +50,11 @@ namespace OpenSource.Controls
         {
             get
             {
-                return this.rowState;
+                return this.rowType;
             }
             set
             {
-                this.rowState = value;
+                this.rowType = value;
             }
         }
 

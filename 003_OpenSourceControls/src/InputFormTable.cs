@@ -66,17 +66,17 @@ namespace OpenSource.Controls
         private string GetParentID()
         {
             if (this.ID != null)
-                return (string)null;
-            Control control = (Control)this;
-            int num = 0;
-            while (control != null && num < this._parentLevel)
+                return null;
+            Control control = this;
+            int level = 0;
+            while (control != null && level < this._parentLevel)
             {
                 control = control.Parent;
-                ++num;
+                ++level;
             }
             if (control != null && !string.IsNullOrEmpty(control.ID))
                 return control.ClientID;
-            return (string)null;
+            return null;
         }
     }
 }

@@ -22,9 +22,9 @@ namespace OpenSource.Controls
             return base.SaveViewState();
         }
 
-        new public void LoadViewState(object p)
+        new public void LoadViewState(object state)
         {
-            base.LoadViewState(p);
+            base.LoadViewState(state);
         }
     }
 }

@@ -11,19 +11,19 @@ namespace OpenSource.Controls
         /// These methods hide the protected Style members as public ones so InputForm can call them
         /// directly; they only forward to the base class.
         /// </summary>
-        public void TrackViewState()
+        new public void TrackViewState()
         {
             base.TrackViewState();
         }
 
-        public object SaveViewState()
+        new public object SaveViewState()
         {
             return base.SaveViewState();
         }
 
-        public void LoadViewState(object p)
+        new public void LoadViewState(object state)
         {
-            base.LoadViewState(p);
+            base.LoadViewState(state);
         }
 	}
 }
