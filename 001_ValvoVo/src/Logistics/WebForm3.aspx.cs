@@ -42,8 +42,8 @@ namespace Logistics
                 SqlConnection conn = new SqlConnection(System.Configuration.ConfigurationManager.AppSettings["DBConnString"].ToString());
                 SqlCommand cmd = new SqlCommand("SP_RetrieveStore", conn);
                 cmd.CommandType = CommandType.StoredProcedure;
-                SqlDataAdapter dscmd = new SqlDataAdapter(cmd);
-                dscmd.Fill(dst);
+                SqlDataAdapter adapter = new SqlDataAdapter(cmd);
+                adapter.Fill(dst);
                 // Store_code is the value the reports query by. Store is only the display text.
                 ddl1.DataSource = dst.Tables[0];
                 ddl1.DataValueField = "Store_code";
@@ -52,31 +52,31 @@ namespace Logistics
 
                 int thisYear = DateTime.Now.Year;
                 int nextYear = thisYear + 1;
-                int prevYears = 2000;
+                int year = 2000;
                 // Years run from 2000 up to and including the current year, because nextYear is an
                 // exclusive bound. Inserting each one at index 0 puts the newest year first, so in
                 // 2025 the list reads 2025 down to 2000.
-                while (prevYears < nextYear)
+                while (year < nextYear)
                 {
-                    ddlYear.Items.Insert(0, new ListItem(prevYears.ToString(), prevYears.ToString()));
-                    prevYears++;
+                    ddlYear.Items.Insert(0, new ListItem(year.ToString(), year.ToString()));
+                    year++;
                 }
 
-                string[] issuemonths = { "January", "Febraury", "March", "April", "May", "June", "July", "August", "September", "October", "November", "Decemeber" };
+                string[] months = { "January", "Febraury", "March", "April", "May", "June", "July", "August", "September", "October", "November", "Decemeber" };
 
-                for (int i = 0; i < issuemonths.Length; i++)
+                for (int i = 0; i < months.Length; i++)
                 {
                     ListItem item = new ListItem();
-                    item.Text = issuemonths[i];
+                    item.Text = months[i];
                     // The item value is the month number 1 to 12, and that is what the stored
                     // procedures receive. The text is only for display.
                     item.Value = (i + 1).ToString();
                     ddlMonth.Items.Add(item);
                 }
 
-                DataRow newrows = dst.Tables[1].NewRow();
-                newrows["Retail_Cat1"] = "All";
-                dst.Tables[1].Rows.InsertAt(newrows, 0);
+                DataRow allRow = dst.Tables[1].NewRow();
+                allRow["Retail_Cat1"] = "All";
+                dst.Tables[1].Rows.InsertAt(allRow, 0);
 
                 // A DataColumn DefaultValue fills any row left unset. row1 therefore reads "All"
                 // and row2 is overwritten with "DETAIL". These two values drive the filter in
@@ -106,12 +106,12 @@ namespace Logistics
 
                 // Defaults to the previous month. AddMonths also rolls the year back, so in
                 // January the page selects December of the year before.
-                DateTime dte = DateTime.Now.AddMonths(-1);
+                DateTime lastMonth = DateTime.Now.AddMonths(-1);
 
-                ddlYear.SelectedValue = dte.Year.ToString();
-                ddlMonth.SelectedValue = dte.Month.ToString();
+                ddlYear.SelectedValue = lastMonth.Year.ToString();
+                ddlMonth.SelectedValue = lastMonth.Month.ToString();
                 BindUserPercents();
-                selectedvalue();
+                BindSummary();
             }
         }
 
@@ -122,7 +122,7 @@ namespace Logistics
         /// Loads the summary for the selected store, year and month. Table 0 holds per-category
         /// totals, table 1 feeds GridView2, and table 2 holds the percentage rates used for rent.
         /// </summary>
-        public void selectedvalue()
+        public void BindSummary()
         {
             DataSet ds = new DataSet();
             SqlConnection conn = new SqlConnection(System.Configuration.ConfigurationManager.AppSettings["DBConnString"].ToString());
@@ -133,8 +133,8 @@ namespace Logistics
             cmd.Parameters.Add("@storecode", SqlDbType.VarChar).Value = ddl1.SelectedValue.Split(',')[0].ToString();
             cmd.Parameters.Add("@year", SqlDbType.Int).Value = ddlYear.SelectedValue;
             cmd.Parameters.Add("@month", SqlDbType.Int).Value = ddlMonth.SelectedValue;
-            SqlDataAdapter ds1 = new SqlDataAdapter(cmd);
-            ds1.Fill(ds);
+            SqlDataAdapter adapter = new SqlDataAdapter(cmd);
+            adapter.Fill(ds);
 
             // The "All" summary row is filled before it is appended, so the category sums never
             // include the row itself.
@@ -222,7 +222,7 @@ namespace Logistics
                 {
                     if (data["rent"] != null && !string.IsNullOrEmpty(data["rent"].ToString()))
                     {
-                        rent += Convert.ToDecimal(data["Rent"] != null ? data["Rent"] : 0); ;
+                        rent += Convert.ToDecimal(data["Rent"] != null ? data["Rent"] : 0);
                     }
                 }
             }
@@ -233,19 +233,19 @@ namespace Logistics
         /// For each rate row in table 2, it fetches sales for that row's date range in the
         /// categories APP, ACC and OTHER and multiplies them by BPPercent. Results from several
         /// ranges accumulate. For example, an APP total of 10000 at a rate of 0.05 adds 500 to
-        /// sum1.
+        /// appRent.
         /// </summary>
         private void GetRentTotal(DataSet ds, DataRow dr)
         {
-            decimal sum1 = 0;
-            decimal sum2 = 0;
-            decimal sum3 = 0;
+            decimal appRent = 0;
+            decimal accRent = 0;
+            decimal otherRent = 0;
             decimal sumTotal = 0;
             if (ds.Tables[2] != null && ds.Tables[2].Rows.Count >= 1)
             {
                 for (int i = 0; i < ds.Tables[2].Rows.Count; i++)
                 {
-                    DateTime firstDayOfMonth = new DateTime((int)Convert.ToInt16(ddlYear.SelectedValue), (int)Convert.ToInt16(ddlMonth.SelectedValue), 1);
+                    DateTime firstDayOfMonth = new DateTime(Convert.ToInt16(ddlYear.SelectedValue), Convert.ToInt16(ddlMonth.SelectedValue), 1);
 
                     DateTime startDate = Convert.ToDateTime(ds.Tables[2].Rows[i]["StartDate"]).Date;
                     DateTime endDate = Convert.ToDateTime(ds.Tables[2].Rows[i]["EndDate"]).Date;
@@ -259,25 +259,25 @@ namespace Logistics
                     cmd.CommandType = CommandType.StoredProcedure;
                     DataSet ds2 = new DataSet();
                     int store;
-                    int.TryParse((this.ddl1.SelectedValue).Split(',')[0].ToString().ToString(), out store);
+                    int.TryParse((this.ddl1.SelectedValue).Split(',')[0], out store);
                     cmd.Parameters.Add("@StartDate", SqlDbType.DateTime).Value = startDate;
                     cmd.Parameters.Add("@EndDate", SqlDbType.DateTime).Value = endDate;
                     cmd.Parameters.Add("@Store_Code", SqlDbType.VarChar).Value = store;
                     cmd.Parameters.Add("@Retail_Cat1", SqlDbType.VarChar).Value = "APP";
-                    SqlDataAdapter ds8 = new SqlDataAdapter(cmd);
-                    ds8.Fill(ds2);
+                    SqlDataAdapter adapter = new SqlDataAdapter(cmd);
+                    adapter.Fill(ds2);
                     // A DBNull total counts as 0, so a range with no sales adds nothing.
-                    sum1 = sum1 + ((ds2.Tables[0].Rows[0]["Total"] != DBNull.Value ? Convert.ToDecimal(ds2.Tables[0].Rows[0]["Total"]) : 0) * Percent);
+                    appRent = appRent + ((ds2.Tables[0].Rows[0]["Total"] != DBNull.Value ? Convert.ToDecimal(ds2.Tables[0].Rows[0]["Total"]) : 0) * Percent);
                     ds2 = new DataSet();
                     cmd.Parameters["@Retail_Cat1"].Value = "ACC";
-                    ds8 = new SqlDataAdapter(cmd);
-                    ds8.Fill(ds2);
-                    sum2 = sum2 + ((ds2.Tables[0].Rows[0]["Total"] != DBNull.Value ? Convert.ToDecimal(ds2.Tables[0].Rows[0]["Total"]) : 0) * Percent);
+                    adapter = new SqlDataAdapter(cmd);
+                    adapter.Fill(ds2);
+                    accRent = accRent + ((ds2.Tables[0].Rows[0]["Total"] != DBNull.Value ? Convert.ToDecimal(ds2.Tables[0].Rows[0]["Total"]) : 0) * Percent);
                     ds2 = new DataSet();
                     cmd.Parameters["@Retail_Cat1"].Value = "OTHER";
-                    ds8 = new SqlDataAdapter(cmd);
-                    ds8.Fill(ds2);
-                    sum3 = sum3 + ((ds2.Tables[0].Rows[0]["Total"] != DBNull.Value ? Convert.ToDecimal(ds2.Tables[0].Rows[0]["Total"]) : 0) * Percent);
+                    adapter = new SqlDataAdapter(cmd);
+                    adapter.Fill(ds2);
+                    otherRent = otherRent + ((ds2.Tables[0].Rows[0]["Total"] != DBNull.Value ? Convert.ToDecimal(ds2.Tables[0].Rows[0]["Total"]) : 0) * Percent);
                 }
 
 
@@ -287,18 +287,18 @@ namespace Logistics
                     {
                         // The "#,###.##" format prints 1234.5 as "1,234.5". Note that it prints
                         // zero as an empty string rather than "0".
-                        rowData[2] = Decimal.Round((sum1), 2).ToString("#,###.##");
+                        rowData[2] = Decimal.Round((appRent), 2).ToString("#,###.##");
                     }
                     if (rowData["Retail_Cat1"].ToString() == "ACC")
                     {
-                        rowData[2] = Decimal.Round((sum2), 2).ToString("#,###.##");
+                        rowData[2] = Decimal.Round((accRent), 2).ToString("#,###.##");
                     }
                     if (rowData["Retail_Cat1"].ToString() == "OTHER")
                     {
-                        rowData[2] = Decimal.Round((sum3), 2).ToString("#,###.##");
+                        rowData[2] = Decimal.Round((otherRent), 2).ToString("#,###.##");
                     }
                 }
-                sumTotal = sum1 + sum2 + sum3;
+                sumTotal = appRent + accRent + otherRent;
             }
             else
             {
@@ -331,8 +331,7 @@ namespace Logistics
         protected void SelectionModeCalendar_SelectionChanged(object sender, EventArgs e)
         {
             selectedDates.Add(((Calendar)sender).SelectedDate);
-            Calendar c = new Calendar();
-        }
+                    }
 
         /// <summary>
         /// Runs once for every day cell the calendar draws, so each visible day makes its own
@@ -349,9 +348,9 @@ namespace Logistics
             int.TryParse(ddl1.SelectedValue.Split(',')[0], out store);
             cmd.Parameters.Add("@arg_store_code", SqlDbType.Int).Value = store;
             cmd.Parameters.Add("@arg_trans_date", SqlDbType.DateTime).Value = e.Day.Date;
-            cmd.Parameters.Add("@arg_cat_type", SqlDbType.VarChar).Value = ddl2.SelectedValue; ;
-            SqlDataAdapter ds1 = new SqlDataAdapter(cmd);
-            ds1.Fill(ds);
+            cmd.Parameters.Add("@arg_cat_type", SqlDbType.VarChar).Value = ddl2.SelectedValue;
+            SqlDataAdapter adapter = new SqlDataAdapter(cmd);
+            adapter.Fill(ds);
             Table tb1 = new Table();
             string dropdown = ddl2.SelectedValue;
             foreach (DataRow drow in ds.Tables[0].Rows)
@@ -367,7 +366,7 @@ namespace Logistics
                     l1.CssClass = "cal-text-left";
 
                     Label l2 = new Label();
-                    l2.Text = string.Format("{0:N}", drow["Column2"]); ;
+                    l2.Text = string.Format("{0:N}", drow["Column2"]);
                     l2.CssClass = "cal-text-right";
 
                     cel.Controls.Add(l1);
@@ -384,7 +383,7 @@ namespace Logistics
                         l1.CssClass = "cal-text-left";
 
                         Label l2 = new Label();
-                        l2.Text = string.Format("{0:N}", drow["Column2"]); ;
+                        l2.Text = string.Format("{0:N}", drow["Column2"]);
                         l2.CssClass = "cal-text-right";
 
                         cel.Controls.Add(l1);
@@ -403,7 +402,7 @@ namespace Logistics
 
         protected void ddlMonth_SelectedIndexChanged(object sender, EventArgs e)
         {
-            selectedvalue();
+            BindSummary();
             // The summary is rebuilt first. The calendar is then moved to the chosen month so its
             // day cells query the same period.
             OutlookCalendar.VisibleDate = new DateTime(Convert.ToInt32(ddlYear.SelectedValue), Convert.ToInt32(ddlMonth.SelectedValue), 1);
@@ -414,7 +413,7 @@ namespace Logistics
 
         protected void GetSummary(object sender, EventArgs e)
         {
-            selectedvalue();
+            BindSummary();
             OutlookCalendar.VisibleDate = new DateTime(Convert.ToInt32(ddlYear.SelectedValue), Convert.ToInt32(ddlMonth.SelectedValue), 1);
         }
 
@@ -441,7 +440,7 @@ namespace Logistics
                     System.Utility.DBMS.DBHelper.Add(strQuery, parameters);
                     System.Utility.UI.PageUtility.RegisterClientScriptBlockByMessageId(this, "S00001");
                     BindUserPercents();
-                    this.selectedvalue();
+                    this.BindSummary();
                 }
             }
             catch (Exception exp)
@@ -458,21 +457,21 @@ namespace Logistics
             // then.
             gridUserPercents.EditIndex = e.NewEditIndex;
             BindUserPercents();
-            this.selectedvalue();
-            List<string> checkCategory = new List<string>();
-            checkCategory.Add("ACC");
-            checkCategory.Add("APP");
-            checkCategory.Add("ALL");
-            DropDownList selChange = (DropDownList)gridUserPercents.Rows[e.NewEditIndex].FindControl("gvddlCategory");
-            selChange.DataSource = checkCategory;
-            selChange.DataBind();
+            this.BindSummary();
+            List<string> categories = new List<string>();
+            categories.Add("ACC");
+            categories.Add("APP");
+            categories.Add("ALL");
+            DropDownList category = (DropDownList)gridUserPercents.Rows[e.NewEditIndex].FindControl("gvddlCategory");
+            category.DataSource = categories;
+            category.DataBind();
         }
 
         protected void gv_RowCancelingEdit(object sender, GridViewCancelEditEventArgs e)
         {
             gridUserPercents.EditIndex = -1;
             BindUserPercents();
-            this.selectedvalue();
+            this.BindSummary();
         }
 
         protected void gv_RowUpdating(object sender, GridViewUpdateEventArgs e)
@@ -481,20 +480,20 @@ namespace Logistics
             try
             {
                 // The row's ID comes from the grid's DataKeys, not from a visible cell.
-                string fileID = gridUserPercents.DataKeys[e.RowIndex].Values["ID"].ToString();
+                string percentID = gridUserPercents.DataKeys[e.RowIndex].Values["ID"].ToString();
                 TextBox fromDate = (TextBox)gridUserPercents.Rows[e.RowIndex].FindControl("gvtxtFromDate");
                 TextBox endDate = (TextBox)gridUserPercents.Rows[e.RowIndex].FindControl("gvtxtEndDate");
                 DropDownList category = (DropDownList)gridUserPercents.Rows[e.RowIndex].FindControl("gvddlCategory");
                 TextBox userPercent = (TextBox)gridUserPercents.Rows[e.RowIndex].FindControl("gvtxtUPercent");
                 TextBox comments = (TextBox)gridUserPercents.Rows[e.RowIndex].FindControl("gvtxtComments");
                 string strQuery = "UpdateSPPercent";
-                object[] parameters = { int.Parse(fileID), fromDate.Text, endDate.Text, "0." + userPercent.Text, comments.Text, category.SelectedItem.ToString(), 1, ddl1.SelectedValue.Split(',')[0].ToString() };
+                object[] parameters = { int.Parse(percentID), fromDate.Text, endDate.Text, "0." + userPercent.Text, comments.Text, category.SelectedItem.ToString(), 1, ddl1.SelectedValue.Split(',')[0].ToString() };
                 System.Utility.DBMS.DBHelper.Add(strQuery, parameters);
                 System.Utility.UI.PageUtility.RegisterClientScriptBlockByMessageId(this, "S00001");
                 // Leaves edit mode before rebinding so the updated row is shown read-only.
                 gridUserPercents.EditIndex = -1;
                 BindUserPercents();
-                this.selectedvalue();
+                this.BindSummary();
             }
             catch (Exception exp)
             {
@@ -505,17 +504,17 @@ namespace Logistics
 
         protected void gv_RowDeleting(object sender, GridViewDeleteEventArgs e)
         {
-            string fileID;
+            string percentID;
             try
             {
                 // Deletes by the ID held in DataKeys for the clicked row.
-                fileID = gridUserPercents.DataKeys[e.RowIndex].Values["ID"].ToString();
+                percentID = gridUserPercents.DataKeys[e.RowIndex].Values["ID"].ToString();
                 string strQuery = "DeleteSPPercent";
-                object[] parameters = { int.Parse(fileID) };
+                object[] parameters = { int.Parse(percentID) };
                 System.Utility.DBMS.DBHelper.Add(strQuery, parameters);
                 System.Utility.UI.PageUtility.RegisterClientScriptBlockByMessageId(this, "S00001");
                 BindUserPercents();
-                this.selectedvalue();
+                this.BindSummary();
             }
             catch (Exception exp)
             {
@@ -528,7 +527,7 @@ namespace Logistics
         {
             gridUserPercents.PageIndex = e.NewPageIndex;
             BindUserPercents();
-            this.selectedvalue();
+            this.BindSummary();
         }
 
         /// <summary>
@@ -560,13 +559,13 @@ namespace Logistics
 
             // The footer row is rebuilt on every DataBind, so its category list has to be filled
             // again each time the grid is bound.
-            DropDownList ddlName = (DropDownList)gridUserPercents.FooterRow.FindControl("ddlCategory");
-            List<string> checkCategory = new List<string>();
-            checkCategory.Add("ACC");
-            checkCategory.Add("APP");
-            checkCategory.Add("ALL");
-            ddlName.DataSource = checkCategory;
-            ddlName.DataBind();
+            DropDownList category = (DropDownList)gridUserPercents.FooterRow.FindControl("ddlCategory");
+            List<string> categories = new List<string>();
+            categories.Add("ACC");
+            categories.Add("APP");
+            categories.Add("ALL");
+            category.DataSource = categories;
+            category.DataBind();
         }
     }
 }

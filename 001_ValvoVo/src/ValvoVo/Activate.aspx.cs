@@ -54,7 +54,7 @@ namespace ValvoVo
                 }
                 else
                 {
-                    lblMessage.Text = lblMessage.Text = MessageFactory.GetMessageByCode("UI1002");
+                    lblMessage.Text = MessageFactory.GetMessageByCode("UI1002");
                     login.Visible = false;
                 }
             }

@@ -102,7 +102,7 @@ namespace ValvoVo
 
                 //Cast the DataKey Value, the value of the datakey should be the database value to determine
                 // which row has to be updated..
-                string ID = grdList.DataKeys[e.RowIndex].Value.ToString();
+                string id = grdList.DataKeys[e.RowIndex].Value.ToString();
 
                 //Then cast the boundfield into a TextBox and take the value...
                 string year = ((TextBox)row.Cells[0].Controls[0]).Text;
@@ -111,7 +111,7 @@ namespace ValvoVo
                 string startdate = ((TextBox)row.FindControl("gdFiscalStart")).Text;
                 string enddate = ((TextBox)row.FindControl("gdFiscalEnd")).Text;
 
-                DBHelper.Add("UpateFISCALREPORT", year, fiscalnumber, startdate,enddate,fiscalperiod, ID);
+                DBHelper.Add("UpateFISCALREPORT", year, fiscalnumber, startdate,enddate,fiscalperiod, id);
                 PageUtility.RegisterClientScriptBlockByMessageId(this, "U00000");
                 PageUtility.Refresh(formtable.Controls); 
             }

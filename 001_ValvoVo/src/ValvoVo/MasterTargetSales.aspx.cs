@@ -48,8 +48,8 @@ namespace ValvoVo
                 if (ds.Tables.Count > 0 && ds.Tables[0].Rows.Count > 0)
                 {
                     string[] terms = ds.Tables[0].Rows[0]["term"].ToString().Split('-');
-                    string stDate = terms[0].ToString();
-                    string endDate = terms[1].ToString();
+                    string stDate = terms[0];
+                    string endDate = terms[1];
                     buildTable(stDate, endDate);
                 }
             }
@@ -65,8 +65,8 @@ namespace ValvoVo
             if (dst.Tables[0].Rows.Count > 0)
             {
                 string[] terms = dst.Tables[0].Rows[0]["Term"].ToString().Split('-');
-                string stDate = terms[0].ToString();
-                string endDate = terms[1].ToString();
+                string stDate = terms[0];
+                string endDate = terms[1];
                 buildTable(stDate, endDate);
                 btnEdit.Enabled = true;
             }
@@ -93,13 +93,11 @@ namespace ValvoVo
 
         private void buildTable(string stDate, string endDate)
         {
-            int sm = Convert.ToDateTime(stDate).Month;
-            int sy = Convert.ToDateTime(stDate).Year;
-            int sd = Convert.ToDateTime(stDate).Day;
+            int startMonth = Convert.ToDateTime(stDate).Month;
+            int startYear = Convert.ToDateTime(stDate).Year;
 
-            int em = Convert.ToDateTime(endDate).Month;
-            int ey = Convert.ToDateTime(endDate).Year;
-            int ed = Convert.ToDateTime(endDate).Day;
+            int endMonth = Convert.ToDateTime(endDate).Month;
+            int endYear = Convert.ToDateTime(endDate).Year;
             int tblindex = 0;
             DataTable dt = new DataTable();
             dt.Columns.Add(new DataColumn("ID"));
@@ -107,36 +105,36 @@ namespace ValvoVo
             dt.Columns.Add(new DataColumn("tMonth"));
             dt.Columns.Add(new DataColumn("TargetSales"));
             dt.Columns.Add(new DataColumn("TargetRent"));
-            for (int i = sy; i <= ey; i++)
+            for (int i = startYear; i <= endYear; i++)
             {
-                if (sy == ey)
+                if (startYear == endYear)
                 {
-                    for (int j = sm; j <= em; j++)
+                    for (int j = startMonth; j <= endMonth; j++)
                     {
                         DataRow dr = dt.NewRow();
-                        buildRow(sy, j, ref tblindex, stDate, endDate, dr, dt);
+                        buildRow(startYear, j, ref tblindex, stDate, endDate, dr, dt);
                     }
                     break;
                 }
                 else
                 {
-                    for (int j = sm; j <= 12; j++)
+                    for (int j = startMonth; j <= 12; j++)
                     {
                         DataRow dr = dt.NewRow();
-                        buildRow(sy, j, ref tblindex, stDate, endDate, dr, dt);
+                        buildRow(startYear, j, ref tblindex, stDate, endDate, dr, dt);
                     }
-                    sm = 1;
-                    sy = sy + 1;
+                    startMonth = 1;
+                    startYear = startYear + 1;
                 }
             }
             gvTargetSales.DataSource = dt;
             gvTargetSales.DataBind();
         }
 
-        private void buildRow(int sy, int i, ref int tblindex, string stDate, string endDate, DataRow dr, DataTable dt)
+        private void buildRow(int year, int month, ref int tblindex, string stDate, string endDate, DataRow dr, DataTable dt)
         {
-            DateTime startDate = getStartDate(sy, i, stDate);
-            DateTime eDate = getEndDate(sy, i, endDate);
+            DateTime startDate = getStartDate(year, month, stDate);
+            DateTime eDate = getEndDate(year, month, endDate);
             DataSet ds = DBHelper.GetDataTable("GetUserTargetSales", DDStore.SelectedValue.Split(',')[0], startDate, eDate);
             if (ds.Tables[0].Rows.Count > 0)
             {
@@ -149,8 +147,8 @@ namespace ValvoVo
             else
             {
                 dr["ID"] = tblindex;
-                dr["tYear"] = sy;
-                dr["tMonth"] = i;
+                dr["tYear"] = year;
+                dr["tMonth"] = month;
                 dr["TargetSales"] = "0";
                 dr["TargetRent"] = "0";
             }
@@ -158,40 +156,40 @@ namespace ValvoVo
             tblindex++;
         }
 
-        private DateTime getEndDate(int sy, int i, string endDate)
+        private DateTime getEndDate(int year, int month, string endDate)
         {
             DateTime eDate;
-            if (sy == Convert.ToDateTime(endDate).Year && i == Convert.ToDateTime(endDate).Month)
+            if (year == Convert.ToDateTime(endDate).Year && month == Convert.ToDateTime(endDate).Month)
             {
                 eDate = Convert.ToDateTime(endDate);
             }
             else
             {
-                eDate = new DateTime(sy, i, 1);
+                eDate = new DateTime(year, month, 1);
                 eDate = eDate.AddMonths(1);
                 eDate = eDate.AddDays(-(eDate.Day));
             }
             return eDate;
         }
 
-        private DateTime getStartDate(int sy, int i, string stDate)
+        private DateTime getStartDate(int year, int month, string stDate)
         {
-            if (sy == Convert.ToDateTime(stDate).Year && i == Convert.ToDateTime(stDate).Month)
+            if (year == Convert.ToDateTime(stDate).Year && month == Convert.ToDateTime(stDate).Month)
             {
                 return Convert.ToDateTime(stDate);
             }
             else
             {
-                return new DateTime(sy, i, 1);
+                return new DateTime(year, month, 1);
             }
         }
 
         protected void ddlTerms_SelectedIndexChanged(object sender, EventArgs e)
         {
-            string vSelectedset = ddlTerms.SelectedItem.ToString();
-            string[] terms = vSelectedset.Split('-');
-            string stDate = terms[0].ToString();
-            string endDate = terms[1].ToString();
+            string selectedTerm = ddlTerms.SelectedItem.ToString();
+            string[] terms = selectedTerm.Split('-');
+            string stDate = terms[0];
+            string endDate = terms[1];
             buildTable(stDate, endDate);
         }
 
@@ -224,10 +222,10 @@ namespace ValvoVo
             btnUpdate.Visible = false;
             btnCancel.Visible = false;
             btnEdit.Visible = true;
-            string vSelectedset = ddlTerms.SelectedItem.ToString();
-            string[] terms = vSelectedset.Split('-');
-            string stDate = terms[0].ToString();
-            string endDate = terms[1].ToString();
+            string selectedTerm = ddlTerms.SelectedItem.ToString();
+            string[] terms = selectedTerm.Split('-');
+            string stDate = terms[0];
+            string endDate = terms[1];
             for (int i = 0; i < gvTargetSales.Rows.Count; i++)
             {
                 TextBox txtgvTargetSales = (TextBox)gvTargetSales.Rows[i].FindControl("txtgvTarSales");
@@ -248,9 +246,7 @@ namespace ValvoVo
 
         private decimal getRent(decimal tSales)
         {
-            decimal rent = 0;
-            rent = tSales * Convert.ToDecimal(ddlTerms.SelectedValue.Split(',')[0]);
-            return rent;
+            return tSales * Convert.ToDecimal(ddlTerms.SelectedValue.Split(',')[0]);
         }
 
         protected void Cancel_TargetSales(object sender, EventArgs e)
@@ -258,10 +254,10 @@ namespace ValvoVo
             btnUpdate.Visible = false;
             btnCancel.Visible = false;
             btnEdit.Visible = true;
-            string vSelectedset = ddlTerms.SelectedItem.ToString();
-            string[] terms = vSelectedset.Split('-');
-            string stDate = terms[0].ToString();
-            string endDate = terms[1].ToString();
+            string selectedTerm = ddlTerms.SelectedItem.ToString();
+            string[] terms = selectedTerm.Split('-');
+            string stDate = terms[0];
+            string endDate = terms[1];
             buildTable(stDate, endDate);
             DDStore.Enabled = true;
             ddlTerms.Enabled = true;

@@ -107,7 +107,6 @@ namespace ValvoVo.UI
         protected void btnExport_Click(object sender, EventArgs e)
         {
             DataSet appDs = DBHelper.GetDataset("GetAllSalesExcel", ddlMonth.SelectedValue, ddlYear.SelectedValue);
-            DataTable dg = appDs.Tables[0];
 
             Response.ClearContent();
             Response.Buffer = true;
@@ -117,7 +116,7 @@ namespace ValvoVo.UI
 
             string str = string.Empty;
 
-            DataTable dt = dg;
+            DataTable dt = appDs.Tables[0];
             foreach (DataColumn dc in dt.Columns)
             {
                 Response.Write(str + dc.ColumnName);
@@ -200,7 +199,7 @@ namespace ValvoVo.UI
 
         protected void grdList_RowUpdating(object sender, GridViewUpdateEventArgs e)
         {
-            GridViewRow row = (GridViewRow)grdList.Rows[e.RowIndex];
+            GridViewRow row = grdList.Rows[e.RowIndex];
 
             grdList.EditIndex = -1;
             Bind();

@@ -32,13 +32,13 @@ namespace ValvoVo.UI
             {
                 ContentLoadeBase mailContentReader = new StandardTemplateContentLoader("ResetEmail");
 
-                var persistorData = new EmailDataContainer(mailContentReader);
+                var mailData = new EmailDataContainer(mailContentReader);
 
-                var standardMailer = new StandardTemplateEmailer(persistorData);
+                var standardMailer = new StandardTemplateEmailer(mailData);
 
-                standardMailer.MailContentReplace += new MailContentReplaceEventHandler(reader_MailContentReplace);
+                standardMailer.MailContentReplace += new MailContentReplaceEventHandler(standardMailer_MailContentReplace);
 
-                standardMailer.ToMail += new MailEventHandler(chckerToMail);
+                standardMailer.ToMail += new MailEventHandler(standardMailer_ToMail);
 
                 standardMailer.Send();
 
@@ -53,7 +53,7 @@ namespace ValvoVo.UI
             Response.Redirect("loginpage.aspx", false);
         }
 
-        void chckerToMail(object sender, MailEventArgs eventArgs)
+        void standardMailer_ToMail(object sender, MailEventArgs eventArgs)
         {
             eventArgs.MyMail.To.Clear();
             eventArgs.MyMail.To.Add(username.Value);
@@ -64,7 +64,7 @@ namespace ValvoVo.UI
             
         }
 
-        void reader_MailContentReplace(object sender, MailContentEventArgs e)
+        void standardMailer_MailContentReplace(object sender, MailContentEventArgs e)
         {
             ActivationLink link = new ActivationLink(username.Value);
 

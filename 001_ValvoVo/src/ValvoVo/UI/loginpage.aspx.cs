@@ -49,9 +49,9 @@ namespace ValvoVo.UI
                 {
                     StateManager<AppUser>.SetSessionState(SessionKey.CurrentUser, objAppUser);
 
-                    bool remberMe = false;
+                    bool rememberMe = false;
 
-                    FormsAuthentication.SetAuthCookie(objAppUser.FirstName + " " + objAppUser.LastName, remberMe);
+                    FormsAuthentication.SetAuthCookie(objAppUser.FirstName + " " + objAppUser.LastName, rememberMe);
 
 
                     if (objAppUser.Type == AppUserType.Admin)//if its admin
